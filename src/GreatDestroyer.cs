@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class GreatDestroyer : MonoBehaviour 
+{
+	GameObject Car;
+	public Vector3 lastpoint;
+	// Use this for initialization
+	void Start () 
+	{
+		Car = GameObject.FindGameObjectWithTag ("Car");	
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		// Removes a terrain chunk once the car is 50 units past its end point.
+		if (Car.transform.position.x - lastpoint.x >= 50)
+			Destroy (gameObject);
+	
+	}
+
+}
