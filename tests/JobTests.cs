@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+// The engine keeps its state in statics, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from cleared PlayerPrefs and a freshly loaded "Menu" scene, built by the example.
+/// </summary>
+public class JobTests
+{
+	public JobTests()
+	{
+		PlayerPrefs.DeleteAll();
+		if (GameMenuState.NGMS != null)
+			Object.Destroy(GameMenuState.NGMS.gameObject);
+		Host.Register();
+		Application.LoadLevel("Menu");
+		Application.Frame();
+	}
+
+	static void StartLevel(int level)
+	{
+		if (level == 0) Host.garage.ToLvl1();
+		if (level == 1) Host.garage.ToLvl2();
+		if (level == 2) Host.garage.ToLvl3();
+		Application.Frame();
+	}
+
+	[Fact]
+	public void HeadTouchingTheGroundLosesTheRun()
+	{
+		StartLevel(0);
+		Assert.Equal(GameMenuState.State.Normal, GameMenuState.NGMS.getState());
+		GameObject ground = new GameObject { tag = "ground" };
+		Host.head.SendMessage("OnCollisionEnter2D", new Collision2D { collider = ground.AddComponent<EdgeCollider2D>() });
+		Assert.Equal(GameMenuState.State.Lost, GameMenuState.NGMS.getState());
+		Assert.Equal("Try again!", GameObject.FindGameObjectWithTag("EndgameText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(0.5f, Time.timeScale);
+	}
+}
