@@ -74,9 +74,9 @@ public class MenuLoaderObject : MonoBehaviour
 						foreach (Vector3 point in groundpoints) {
 								groundpointsActual [i] = groundpoints [i] + spawnHeight;
 				minY=Mathf.Min(groundpointsActual[i].y,minY);
-				// Coins go on every fifth point starting at 25. The cap of nine is reached at
-				// point 65.
-				if((i%5==0)&&(i!=0)&&(k<9)&&((i>20&&i<80)||(i>120&&i<190))){
+				// Coins go on every fifth point starting at 25. The cap of ten, one for each
+				// slot, is reached at point 70.
+				if((i%5==0)&&(i!=0)&&(k<10)&&((i>20&&i<80)||(i>120&&i<190))){
 					buildingposes[k] = new Vector3(groundpointsActual[i].x,groundpointsActual[i].y+2,groundpointsActual[i].z);
 					k++;
 				}

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,5 +38,25 @@ public class JobTests
 		Assert.Equal(GameMenuState.State.Lost, GameMenuState.NGMS.getState());
 		Assert.Equal("Try again!", GameObject.FindGameObjectWithTag("EndgameText").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(0.5f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TerrainChunkHasRoadColliderMeshTenCoinsAndFuel()
+	{
+		StartLevel(0);
+		GameObject chunk = GameObject.FindGameObjectsWithTag("ground").Single();
+		LineRenderer road = chunk.GetComponent<LineRenderer>();
+		Assert.Equal(200, road.positions.Length);
+		Assert.Equal("Road0", road.material.name);
+		Assert.Equal(200, chunk.GetComponent<EdgeCollider2D>().points.Length);
+		Assert.Equal("Ground", chunk.GetComponent<EdgeCollider2D>().sharedMaterial.name);
+		Assert.Equal(400, chunk.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.Equal("Ground0", chunk.GetComponent<MeshRenderer>().material.name);
+		Vector3 up = new Vector3(0, 2, 0);
+		GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin").OrderBy(c => c.transform.position.x).ToArray();
+		Assert.Equal(10, coins.Length);
+		for (int i = 0; i < coins.Length; i++)
+			Assert.Equal(road.positions[25 + 5 * i] + up, coins[i].transform.position);
+		Assert.Equal(road.positions[100] + up, GameObject.FindGameObjectWithTag("Fuel").transform.position);
 	}
 }
