@@ -17,7 +17,7 @@ namespace UnityEngine
 			foreach (GameObject o in GameObject.all.Where(o => o.transform.parent == null && !o.kept).ToArray())
 				Object.Destroy(o);
 			Scenes[name]();
-			foreach (MonoBehaviour b in Live()) b.Send("OnLevelWasLoaded", Scenes.Keys.ToList().IndexOf(name));
+			foreach (MonoBehaviour b in Live()) b.Send("OnLevelWasLoaded");
 		}
 
 		/// <summary>Runs one frame: Start once for new behaviours, then FixedUpdate and Update.</summary>
