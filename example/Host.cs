@@ -186,8 +186,8 @@ public static class Host
 			+ (menu.audio.isPlaying ? "\"" + menu.audio.clip.name + "\" at " + menu.audio.volume + (menu.audio.loop ? ", looping" : "") : "off") + "\n";
 		if (car != null)
 			return screen + Shown(menu.GameMenu, menu.PauseMenu, menu.EndgameMenu, menu.RecordLabel) + "; end text \"" + endText.text + "\"\n"
-				+ "car x " + car.transform.position.x + ", chunks " + GameObject.FindGameObjectsWithTag("ground").Length + " ("
-				+ string.Join(" ", GameObject.FindGameObjectsWithTag("ground").Select(o => o.GetComponent<EdgeCollider2D>().sharedMaterial.name)) + ")"
+				+ "car x " + car.transform.position.x + ", chunks at x " + string.Join(", ", GameObject.FindGameObjectsWithTag("ground").Select(o =>
+					o.GetComponent<LineRenderer>().positions[0].x + " (" + o.GetComponent<EdgeCollider2D>().sharedMaterial.name + ")"))
 				+ ", coins " + GameObject.FindGameObjectsWithTag("Coin").Length + ", fuel " + GameObject.FindGameObjectsWithTag("Fuel").Length;
 		return screen + "coins " + garage.CoinCounter.text + ", " + garage.CarDisplay.sprite.name + ", " + garage.CharDisplay.sprite.name
 			+ (garage.BuyCarButton.gameObject.activeSelf ? ", buy button \"" + garage.carCostText.text + "\"" : "")
