@@ -114,10 +114,6 @@ public static class Host
 		head = Make("Head", "Untagged", player);
 		head.AddComponent<HeadCollider>();
 		player.AddComponent<CarControl>();
-		// The end menu's buttons call ToMenu and ToLvl1-3 on a Garage that is never shown.
-		GameObject menuButtons = Make("MenuButtons");
-		menuButtons.SetActive(false);
-		garage = menuButtons.AddComponent<Garage>();
 		GameObject prefabs = Make("Prefabs");
 		prefabs.SetActive(false);
 		MenuLoaderObject loader = Make("MenuLoaderObject").AddComponent<MenuLoaderObject>();
@@ -127,6 +123,10 @@ public static class Host
 		loader.Ice = new PhysicsMaterial2D { name = "Ice" };
 		loader.coin = Make("Coin", "Coin", prefabs);
 		loader.fuel = Make("Fuel", "Fuel", prefabs);
+		// The end menu's buttons call ToMenu and ToLvl1-3 on a Garage that is never shown.
+		GameObject menuButtons = Make("MenuButtons");
+		menuButtons.SetActive(false);
+		garage = menuButtons.AddComponent<Garage>();
 	}
 
 	/// <summary>Carries out one typed command, runs a frame and returns the screen.</summary>

@@ -20,12 +20,13 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Live()) b.Send("OnLevelWasLoaded");
 		}
 
-		/// <summary>Runs one frame: Start once for new behaviours, then FixedUpdate and Update.</summary>
+		/// <summary>Runs one frame: Awake and Start once for new behaviours, then FixedUpdate and Update.</summary>
 		public static void Frame()
 		{
 			foreach (MonoBehaviour b in Live())
 				if (!b.started)
 				{
+					b.Wake();
 					b.started = true;
 					b.Send("Start");
 				}

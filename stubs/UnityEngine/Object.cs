@@ -46,13 +46,13 @@ namespace UnityEngine
 			return GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.components).FirstOrDefault(type.IsInstanceOfType);
 		}
 
-		/// <summary>Clones a GameObject with its children and components as a new root, then runs Awake.</summary>
+		/// <summary>Clones a GameObject with its children and components as a new root, then wakes it.</summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject copy = ((GameObject)original).Clone(null);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			foreach (MonoBehaviour b in copy.GetComponentsInChildren<MonoBehaviour>()) b.Send("Awake");
+			foreach (MonoBehaviour b in copy.GetComponentsInChildren<MonoBehaviour>()) b.Wake();
 			return copy;
 		}
 	}
@@ -85,7 +85,7 @@ namespace UnityEngine
 			T c = new T { gameObject = this };
 			components.Add(c);
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null) b.Send("Awake");
+			if (b != null) b.Wake();
 			return c;
 		}
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
@@ -135,7 +135,7 @@ namespace UnityEngine
 		{
 			Component k = (Component)MemberwiseClone();
 			MonoBehaviour b = k as MonoBehaviour;
-			if (b != null) b.started = false;
+			if (b != null) b.awake = b.started = false;
 			return k;
 		}
 	}
@@ -178,7 +178,16 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
+		internal bool awake;
 		internal bool started;
+
+		/// <summary>As in the engine, Awake runs once, when the object is first active.</summary>
+		internal void Wake()
+		{
+			if (awake || !gameObject.activeInHierarchy) return;
+			awake = true;
+			Send("Awake");
+		}
 
 		/// <summary>Calls the named message method of the script, with the value when it takes one.</summary>
 		internal void Send(string message, object value = null)
