@@ -145,17 +145,21 @@ public static class Host
 			}
 		}
 		else if (words[0] == "hit")
-		{
-			EdgeCollider2D other = Add<EdgeCollider2D>("Obstacle", null, words[1]);
-			head.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other });
-			Object.Destroy(other.gameObject);
-		}
+			Hit(words[1]);
 		else if (Buttons.TryGetValue(words[0], out button) && !(button != null && button.interactable && button.gameObject.activeInHierarchy))
 			said = "(that button can't be pressed)\n";
 		else
 			said = Call(words);
 		Application.Frame();
 		return said + Screen();
+	}
+
+	/// <summary>Makes the head touch an object with that tag, as the engine's physics would.</summary>
+	public static void Hit(string tag)
+	{
+		EdgeCollider2D other = Add<EdgeCollider2D>("Obstacle", null, tag);
+		head.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other });
+		Object.Destroy(other.gameObject);
 	}
 
 	static string Call(string[] words)

@@ -16,7 +16,7 @@ public class GameTests : SceneTest
 	{
 		StartLevel(0);
 		Assert.Equal(State.Normal, GameMenuState.NGMS.getState());
-		Touch("ground");
+		Host.Hit("ground");
 		Assert.Equal(State.Lost, GameMenuState.NGMS.getState());
 		Assert.True(GameMenuState.NGMS.EndgameMenu.activeSelf);
 		Assert.False(GameMenuState.NGMS.GameMenu.activeSelf);
@@ -28,7 +28,7 @@ public class GameTests : SceneTest
 	public void HeadTouchingAnythingElseChangesNothing()
 	{
 		StartLevel(0);
-		Touch("Coin");
+		Host.Hit("Coin");
 		Assert.Equal(State.Normal, GameMenuState.NGMS.getState());
 		Assert.False(GameMenuState.NGMS.EndgameMenu.activeSelf);
 		Assert.Equal(1f, Time.timeScale);

@@ -39,12 +39,6 @@ public abstract class SceneTest
 		Application.Frame();
 	}
 
-	protected static void Touch(string tag)
-	{
-		GameObject other = new GameObject { tag = tag };
-		Host.head.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other.AddComponent<EdgeCollider2D>() });
-	}
-
 	protected static string EndText()
 	{
 		return GameObject.FindGameObjectWithTag("EndgameText").GetComponent<Text>().text;
