@@ -159,14 +159,13 @@ public class MenuLoaderObject : MonoBehaviour
 	Vector3[] GenerateLevelFromSeed (int seed)
 	{
 		Vector3[] path=new Vector3[arraylength];
-		if (seed > 0 && seed <= 1000 && seed <= 1000) 
+		if (seed > 0 && seed <= 1000) 
 		{
 			int i = (int)(seed / 53) +1;
 			float[] HeightMod = new float[i+1];
 			int k = 0;
 			foreach (float temp in HeightMod) 
 			{
-				float HeighMod = (float)temp;
 				HeightMod [k] = Random.Range (-0.5f, 0.5f);
 				k++;
 			}
@@ -174,7 +173,6 @@ public class MenuLoaderObject : MonoBehaviour
 			HeightMod [0] = 0f;
 			float a = 3f;
 			float b = -2f;
-			float c = (float)2 / (float)i;
 			k = 1;
 			int j = 0;
 			foreach (Vector3 temp in path) {
@@ -199,8 +197,6 @@ public class MenuLoaderObject : MonoBehaviour
 			float[] HeightMod = new float[i];
 			int k = 0;
 			foreach (float tem in HeightMod) {
-				float HeighMod = (float)tem;
-				
 				HeightMod [k] = Random.Range (-0.5f, 0.5f);
 				k++;
 			}
