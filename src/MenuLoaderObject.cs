@@ -13,7 +13,7 @@ public class MenuLoaderObject : MonoBehaviour
 	bool creationInProgress = false;
 	int lvlChosen;
 	int iterations;
-	Vector3 lastPoint = new Vector3 (0, 0, 0);
+	Vector3 lastPoint = Vector3.zero;
 	public Material[] RoadMat;
 	public Material[] GroundMat;
 	public PhysicsMaterial2D Ground;
@@ -161,7 +161,7 @@ public class MenuLoaderObject : MonoBehaviour
 		Vector3[] path=new Vector3[arraylength];
 		if (seed > 0 && seed <= 1000) 
 		{
-			int i = (int)(seed / 53) +1;
+			int i = seed / 53 +1;
 			float[] HeightMod = new float[i+1];
 			int k = 0;
 			foreach (float temp in HeightMod) 
@@ -176,13 +176,13 @@ public class MenuLoaderObject : MonoBehaviour
 			k = 1;
 			int j = 0;
 			foreach (Vector3 temp in path) {
-				float distMod = 200f / (float)i;
-				if (j > distMod * (float)k)
+				float distMod = arraylength / (float)i;
+				if (j > distMod * k)
 					k++;
 				// x runs from 0 to 1 within a segment, and 3x³ − 2x² goes from 0 to 1, blending
 				// HeightMod[k-1] into HeightMod[k]. For seed 300, i = 6 and segments are about
 				// 33.3 points long.
-				float x = (float)(j - distMod * (float)(k -1))/ (distMod * (float)k - distMod * (float)(k -1));
+				float x = (j - distMod * (k -1))/ (distMod * k - distMod * (k -1));
 				// Heights scale by 8 plus diffLvl, which grows by 0.5 per chunk, so later chunks
 				// are steeper.
 				path [j] = new Vector3 (j+lastPoint.x, ((HeightMod [k]- HeightMod[k - 1]) * (a * Mathf.Pow (x, 3) + b * Mathf.Pow (x, 2))+ HeightMod [(k - 1)]) * (8f+diffLvl)+Mathf.Sin(j + Random.Range(-0.5f,0.5f)) /4+ Random.Range(-0.1f,0.1f), -5);
@@ -193,7 +193,7 @@ public class MenuLoaderObject : MonoBehaviour
 		}    
 		if (seed >= 1001 && seed <= 1100) {
 			seed -= 1000;
-			int i = (int)(seed / 53);
+			int i = seed / 53;
 			float[] HeightMod = new float[i];
 			int k = 0;
 			foreach (float tem in HeightMod) {
@@ -206,17 +206,17 @@ public class MenuLoaderObject : MonoBehaviour
 			k = 1;
 			int j = 0;
 			foreach (Vector3 tem in path) {
-				if (j > 200f / (float)(i - 1) * (float)(k - 1))
+				if (j > arraylength / (float)(i - 1) * (k - 1))
 					k++;
-								float x = j - 200f / (float)(i - 1) * (float)(k - 1);
+								float x = j - arraylength / (float)(i - 1) * (k - 1);
 				path [j] = new Vector3 (j+lastPoint.x, ((HeightMod [k] - HeightMod [(k - 1)]) * (a * Mathf.Pow (x, 3) + b * Mathf.Pow (x, 2) - Mathf.Abs (x - 100))) + HeightMod [(k - 1)], -5);
 				path[j]=path[j]+new Vector3(0,lastPoint.y,0);
 				j++;
 			}
 			}
-		if (path[199].x>lastPoint.x)
+		if (path[arraylength - 1].x>lastPoint.x)
 		{
-			lastPoint=path[199];
+			lastPoint=path[arraylength - 1];
 			diffLvl+=0.5f;
 		}
 		return path;
