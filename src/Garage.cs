@@ -115,8 +115,7 @@ public class Garage : MonoBehaviour
 										int currPrice = currCar * 1000 + 1000 + upgradeLevels [i] * 1000;
 										string price = currPrice.ToString ();
 										if (currPrice >= 1000) {
-												int price2 = currPrice / 1000;
-												price = price2.ToString () + "K";
+												price = (currPrice / 1000).ToString () + "K";
 										}
 										txt.text = price; 
 										Image[] starSprite = upgradeButton.GetComponentsInChildren<Image> ();
