@@ -64,7 +64,7 @@ public class MenuLoaderObject : MonoBehaviour
 			minY=0;
 						Vector3[] groundpoints = new Vector3[arraylength];
 						Vector3[] groundpointsActual = new Vector3[arraylength];
-						Vector3[] buildingposes=new Vector3[10];
+						Vector3[] coinPositions=new Vector3[10];
 			Vector3 spawnHeight=new Vector3(0,5f,0);
 						int i = 0;
 			int k=0;
@@ -77,7 +77,7 @@ public class MenuLoaderObject : MonoBehaviour
 				// Coins go on every fifth point starting at 25. The cap of ten, one for each
 				// slot, is reached at point 70.
 				if((i%5==0)&&(i!=0)&&(k<10)&&((i>20&&i<80)||(i>120&&i<190))){
-					buildingposes[k] = new Vector3(groundpointsActual[i].x,groundpointsActual[i].y+2,groundpointsActual[i].z);
+					coinPositions[k] = new Vector3(groundpointsActual[i].x,groundpointsActual[i].y+2,groundpointsActual[i].z);
 					k++;
 				}
 								
@@ -116,9 +116,9 @@ public class MenuLoaderObject : MonoBehaviour
 						EdgeCollider2D col = ContainerObj.AddComponent<EdgeCollider2D> ();
 						MeshFilter filter = ContainerObj.AddComponent<MeshFilter> ();
 						MeshRenderer renderer=ContainerObj.AddComponent<MeshRenderer>();
-						GreatDestroyer desr =ContainerObj.AddComponent<GreatDestroyer>();
+						GreatDestroyer destroyer =ContainerObj.AddComponent<GreatDestroyer>();
 						// lastPoint already holds this chunk's last point at this stage.
-						desr.lastpoint=lastPoint;
+						destroyer.lastpoint=lastPoint;
 						lineRenderer.SetVertexCount (groundpointsActual.Length);
 						lineRenderer.SetPositions (groundpointsActual);
 						lineRenderer.SetWidth (0.3f, 0.3f);
@@ -148,7 +148,7 @@ public class MenuLoaderObject : MonoBehaviour
 			iterations++;
 			creating=false;
 			
-			foreach (Vector3 pos in buildingposes){
+			foreach (Vector3 pos in coinPositions){
 				Instantiate(coin,pos,coin.transform.rotation);
 			}
 			Instantiate(fuel,new Vector3(groundpointsActual[100].x,groundpointsActual[100].y+2,groundpointsActual[100].z),fuel.transform.rotation);
