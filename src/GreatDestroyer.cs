@@ -14,8 +14,12 @@ public class GreatDestroyer : MonoBehaviour
 	void Update () 
 	{
 		// Removes a terrain chunk once the car is 50 units past its end point.
+		// The chunk's mesh is not destroyed with it, so it goes too.
 		if (Car.transform.position.x - lastpoint.x >= 50)
+		{
+			Destroy (gameObject.GetComponent<MeshFilter> ().mesh);
 			Destroy (gameObject);
+		}
 	
 	}
 

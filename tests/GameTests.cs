@@ -82,9 +82,11 @@ public class GameTests : SceneTest
 	{
 		StartLevel(0);
 		DriveTo(134);
+		Mesh mesh = Chunks()[0].GetComponent<MeshFilter>().mesh;
 		DriveTo(248);
 		Assert.Equal(2, Chunks().Length);
 		DriveTo(249);
 		Assert.Equal(199, Chunks().Single().GetComponent<LineRenderer>().positions[0].x);
+		Assert.True(mesh == null);
 	}
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
 			obj.destroyed = true;
 			if ((object)go == null)
 			{
-				((Component)obj).gameObject.components.Remove((Component)obj);
+				if (obj is Component) ((Component)obj).gameObject.components.Remove((Component)obj);
 				return;
 			}
 			GameObject.all.Remove(go);
